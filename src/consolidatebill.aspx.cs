@@ -1,0 +1,158 @@
+#region NameSpaces
+
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Web;
+using System.Web.Services;
+using System.Web.UI;
+using System.Web.Security;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Cylaza.Mediware.CAS.Domain;
+using System.Globalization;
+
+#endregion
+
+public partial class OP_ConsolidateBill : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+{
+    #region "Variable"
+
+    
+    OPBillBLL OPBillBLL;
+    #endregion
+
+    #region "WebServices"
+
+    [System.Web.Services.WebMethod]
+    public static Dictionary<string, string> GetDetailedBill(Dictionary<string, string> paramData)
+    {
+
+        Dictionary<string, string> objDesc = new Dictionary<string, string>();
+        objDesc.Add("billdetl", GetBillDetails(paramData["billslno"], paramData["type"], paramData["Vatenabled"]));
+        return objDesc;
+        
+
+
+
+    }
+    [System.Web.Services.WebMethod]
+    public static Dictionary<string, string> GetLabOucode(Dictionary<string, string> paramData)
+    {
+        OPBillBLL objOPBillBLL = new OPBillBLL();
+        Dictionary<string, string> outletcode = new Dictionary<string, string>();
+        GenFunction GenFun = new GenFunction();
+        try
+        {
+            System.Data.DataTable dt = objOPBillBLL.GetLabOutlet(paramData["hocode"]);
+            if (dt.Rows.Count > 0)
+            {
+                outletcode.Add("outletcode", dt.Rows[0]["opc_billoutlet"].ToString());
+                outletcode.Add("countercode", dt.Rows[0]["OPC_BILLCOUNTER"].ToString());
+                DateTime Date = default(DateTime);
+                bool isValid = GenFun.ConvertToDate(paramData["vstDate"], ref Date, "dd/MM/yyyy");
+
+
+                DataTable dbOrderDetails =
+                    objOPBillBLL.GetPendingRequestDetails(paramData["ptNo"], Date, dt.Rows[0]["OPC_BILLCOUNTER"].ToString(),
+                                                          paramData["docode"],"","");
+                if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
+                {
+                    outletcode.Add("pendingOrderCount", Convert.ToString(dbOrderDetails.Rows.Count));
+                }
+                else
+                {
+                    outletcode.Add("pendingOrderCount", "0");
+                }
+
+                string sqlWhere = "";
+
+                Cylaza.Mediware.CAS.Domain.PharmacyBLL objPharmacyBLL = new Cylaza.Mediware.CAS.Domain.PharmacyBLL();
+
+                string deptStatus = "OP";
+
+                dbOrderDetails.Clear();
+
+                sqlWhere = " PATDRGREQMST.DO_CODE in (" + QuoteInList(paramData["docode"]) + ") and PATDRGREQMST.PT_NO='" + (paramData["ptNo"] ?? "").Replace("'", "''") + "' and  PATDRGREQMST.DRD_DATE BETWEEN TO_DATE ('" + Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + " 00:00:00',  'dd/MM/yyyy hh24:mi:ss')  And TO_DATE ('" + Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + " 23:59:59',  'dd/MM/yyyy hh24:mi:ss')  ";
+
+                dbOrderDetails = objPharmacyBLL.GetPendingRequest(sqlWhere, deptStatus);
+                if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
+                {
+                    outletcode.Add("pendingPhOrderCount", Convert.ToString(dbOrderDetails.Rows.Count));
+                }
+                else
+                {
+                    outletcode.Add("pendingPhOrderCount", "0");
+                }
+                
+                                dbOrderDetails.Clear();
+                dbOrderDetails = objOPBillBLL.GetPendingSurgeryRequestDetails(paramData["ptNo"], Date , paramData["docode"]);
+                if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
+                {
+                    outletcode.Add("pendingSurgeryOrderCount", Convert.ToString(dbOrderDetails.Rows.Count));
+                }
+                else
+                {
+                    outletcode.Add("pendingSurgeryOrderCount", "0");
+                }
+
+                dbOrderDetails.Clear();
+                Cylaza.Mediware.CAS.Domain.ReferenceBLL objOPReferenceBLL = new Cylaza.Mediware.CAS.Domain.ReferenceBLL();
+                dbOrderDetails = objOPReferenceBLL.CheckReference(paramData["ptNo"], Date , Date);
+                if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
+                {
+                    outletcode.Add("pendingVisitCount", Convert.ToString(dbOrderDetails.Rows.Count));
+                }
+                else
+                {
+                    outletcode.Add("pendingVisitCount", "0");
+                }
+
+            }
+            
+            return outletcode;
+        }
+        catch (Exception ex)
+        {
+            outletcode["pendingOrderCount"] = "0";
+            outletcode["pendingPhOrderCount"] = "0";
+            outletcode["pendingSurgeryOrderCount"] = "0";
+            outletcode["pendingVisitCount"] = "0";
+            GenFun.AddToLogFile("Method : " + MethodBase.GetCurrentMethod().Name + " , Exception: " + ex.Message + " Exception Path : " + HttpContext.Current.Request.RawUrl, ex, "", "");
+            return outletcode;
+        }
+        
+    }
+
+
+    [System.Web.Services.WebMethod]
+    public static Dictionary<string, string> GetPhOucode(Dictionary<string, string> paramData)
+    {
+        Cylaza.Mediware.CAS.Domain.OPBillBLL objOPBillBLL = new Cylaza.Mediware.CAS.Domain.OPBillBLL();
+        Dictionary<string, string> outletcode = new Dictionary<string, string>();
+        System.Data.DataTable dt = objOPBillBLL.GetPharmacyOutlet(paramData["cncode"]);
+        if (dt.Rows.Count > 0)
+        {
+            outletcode.Add("phadd", dt.Rows[0]["OPC_PHBILLADD"].ToString());
+            outletcode.Add("outletcode", dt.Rows[0]["OPC_PHOUTLET"].ToString());
+            outletcode.Add("countercode", dt.Rows[0]["OPC_PHCOUNTER"].ToString());
+            outletcode.Add("Medcode", dt.Rows[0]["Opc_Medccode"].ToString());
+        }
+        return outletcode;
+        
+
+    }
+
+    private static string QuoteInList(string values)
+    {
+        return string.Join(",", (values ?? "").Split(',')
+            .Select(v => "'" + v.Trim().Trim('\'').Replace("'", "''") + "'")
+            .ToArray());
+    }
+
+    #endregion
+}
