@@ -147,6 +147,60 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page, System.Web.Session
 
     }
 
+    private static string GetBillDetails(string billslno, string type, string vatenabled)
+    {
+        Cylaza.Mediware.CAS.Domain.OPBillBLL objOPBillBLL = new Cylaza.Mediware.CAS.Domain.OPBillBLL();
+        System.Text.StringBuilder Bill_Result = new System.Text.StringBuilder();
+        bool _Vat = vatenabled == "Y";
+        decimal _VatTotal = 0;
+        decimal _Total = 0;
+        int _Slno = 0;
+        DataTable dtLines = objOPBillBLL.GetBillLines(billslno, type);
+        Bill_Result.AppendLine("<table id='tblBillDetails'  class='CommonTable TableDataHover' cellspacing='0' cellpadding='5' style='width:100%'>");
+        Bill_Result.AppendLine("<thead>");
+        Bill_Result.AppendLine(" <tr>");
+        Bill_Result.AppendLine("  <th style='width:5%;text-align:left;' class='tblBillDetailsHead'>Sl#</th>");
+        Bill_Result.AppendLine("  <th style='text-align:left;' class='tblBillDetailsHead'>Item</th>");
+        Bill_Result.AppendLine("  <th style='width:10%;text-align:right;' class='tblBillDetailsHead'>Qty</th>");
+        Bill_Result.AppendLine("  <th style='width:15%;text-align:right;' class='tblBillDetailsHead'>Rate</th>");
+        if (_Vat)
+        {
+            Bill_Result.AppendLine("  <th style='width:15%;text-align:right;' class='tblBillDetailsHead'>VAT</th>");
+        }
+        Bill_Result.AppendLine("  <th style='width:15%;text-align:right;' class='tblBillDetailsHead'>Amount</th>");
+        Bill_Result.AppendLine(" </tr>");
+        Bill_Result.AppendLine("</thead>");
+        Bill_Result.AppendLine("<tbody>");
+        foreach (DataRow _dtItem in dtLines.Rows)
+        {
+            _Slno = _Slno + 1;
+            Bill_Result.AppendLine(" <tr>");
+            Bill_Result.AppendLine("  <td>" + _Slno + "</td>");
+            Bill_Result.AppendLine("  <td>" + _dtItem["BD_ITEM"] + "</td>");
+            Bill_Result.AppendLine("  <td style='text-align:right;'>" + _dtItem["BD_QTY"] + "</td>");
+            Bill_Result.AppendLine("  <td style='text-align:right;'>" + Convert.ToDecimal(_dtItem["BD_RATE"]).ToString("0.00") + "</td>");
+            if (_Vat)
+            {
+                _VatTotal = _VatTotal + Convert.ToDecimal(_dtItem["BD_VAT"]);
+                Bill_Result.AppendLine("  <td style='text-align:right;'>" + Convert.ToDecimal(_dtItem["BD_VAT"]).ToString("0.00") + "</td>");
+            }
+            _Total = _Total + Convert.ToDecimal(_dtItem["BD_AMOUNT"]);
+            Bill_Result.AppendLine("  <td style='text-align:right;'>" + Convert.ToDecimal(_dtItem["BD_AMOUNT"]).ToString("0.00") + "</td>");
+            Bill_Result.AppendLine(" </tr>");
+        }
+        Bill_Result.AppendLine(" <tr>");
+        Bill_Result.AppendLine("  <td colspan='4' style='text-align:right;'><b>Total</b></td>");
+        if (_Vat)
+        {
+            Bill_Result.AppendLine("  <td style='text-align:right;'><b>" + _VatTotal.ToString("0.00") + "</b></td>");
+        }
+        Bill_Result.AppendLine("  <td style='text-align:right;'><b>" + _Total.ToString("0.00") + "</b></td>");
+        Bill_Result.AppendLine(" </tr>");
+        Bill_Result.AppendLine("</tbody>");
+        Bill_Result.AppendLine(" </table>");
+        return Bill_Result.ToString();
+    }
+
     private static string QuoteInList(string values)
     {
         return string.Join(",", (values ?? "").Split(',')
