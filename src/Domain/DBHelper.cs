@@ -8,6 +8,11 @@ namespace Cylaza.Mediware.CAS.Domain
     /// <summary>Runs SQL against the database named by the "ConsolidateBill" connection string; values go in as @p0, @p1, ...</summary>
     internal static class DBHelper
     {
+        private static NpgsqlConnection Connect()
+        {
+            return new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConsolidateBill"].ConnectionString);
+        }
+
         private static NpgsqlCommand Command(NpgsqlConnection con, string sql, object[] values)
         {
             NpgsqlCommand cmd = new NpgsqlCommand(sql, con);
@@ -21,7 +26,7 @@ namespace Cylaza.Mediware.CAS.Domain
         public static DataTable GetTable(string sql, params object[] values)
         {
             DataTable dt = new DataTable();
-            using (NpgsqlConnection con = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConsolidateBill"].ConnectionString))
+            using (NpgsqlConnection con = Connect())
             using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(Command(con, sql, values)))
             {
                 da.Fill(dt);
@@ -31,7 +36,7 @@ namespace Cylaza.Mediware.CAS.Domain
 
         public static int Execute(string sql, params object[] values)
         {
-            using (NpgsqlConnection con = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConsolidateBill"].ConnectionString))
+            using (NpgsqlConnection con = Connect())
             {
                 con.Open();
                 return Command(con, sql, values).ExecuteNonQuery();
