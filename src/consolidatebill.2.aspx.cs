@@ -288,7 +288,10 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
             Cylaza.Mediware.CAS.Domain.BillingBLL objOPBll = new Cylaza.Mediware.CAS.Domain.BillingBLL();
             string intCount = "";
             intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].ToString().Replace("'", ""));
-            intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].ToString().Replace("'", ""), paramData["ptno"]);
+            if (Convert.ToDouble(intCount) == 1)
+            {
+                intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].ToString().Replace("'", ""), paramData["ptno"]);
+            }
             if (Convert.ToDouble(intCount) == 1)
             {
                 ClaimList.Add("success", "1");

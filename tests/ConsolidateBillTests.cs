@@ -175,13 +175,14 @@ public class ConsolidateBillTests
     }
 
     [Fact]
-    public void CancelProcedure_CancelsTheLabRequestAndRecordsWhy()
+    public void CancelProcedure_CancelsOnlyAPendingLabRequestAndRecordsWhy()
     {
         AddRequests("P" + Id, "A" + Id, Day, "P");
         object slno = Db("SELECT PR_SLNO FROM patprocdreqmst WHERE PT_NO = @p0", "P" + Id);
         Assert.Equal("1", Call("CancelProcedure", new { slno = slno.ToString(), uscode = "U1", remarks = "wrong test", ptno = "P" + Id })["success"]);
         Assert.Equal("0", Call("GetLabOucode", Visit("A" + Id))["pendingOrderCount"]);
         Assert.Equal("wrong test", Db("SELECT CR_REMARKS FROM CANCELREMARKS WHERE PR_SLNO = @p0 AND US_CODE = 'U1'", slno));
+        Assert.Equal("0", Call("CancelProcedure", new { slno = slno.ToString(), uscode = "U1", remarks = "again", ptno = "P" + Id })["success"]);
     }
 
     [Fact]
