@@ -75,7 +75,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page, System.Web.Session
 
                 string deptStatus = "OP";
 
-                dbOrderDetails.Clear();
+                dbOrderDetails?.Clear();
 
                 sqlWhere = " PATDRGREQMST.DO_CODE in (" + QuoteInList(paramData["docode"]) + ") and PATDRGREQMST.PT_NO='" + (paramData["ptNo"] ?? "").Replace("'", "''") + "' and  PATDRGREQMST.DRD_DATE BETWEEN TO_DATE ('" + Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + " 00:00:00',  'dd/MM/yyyy hh24:mi:ss')  And TO_DATE ('" + Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + " 23:59:59',  'dd/MM/yyyy hh24:mi:ss')  ";
 
@@ -89,7 +89,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page, System.Web.Session
                     outletcode.Add("pendingPhOrderCount", "0");
                 }
                 
-                                dbOrderDetails.Clear();
+                                dbOrderDetails?.Clear();
                 dbOrderDetails = objOPBillBLL.GetPendingSurgeryRequestDetails(paramData["ptNo"], Date , paramData["docode"]);
                 if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
                 {
@@ -100,7 +100,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page, System.Web.Session
                     outletcode.Add("pendingSurgeryOrderCount", "0");
                 }
 
-                dbOrderDetails.Clear();
+                dbOrderDetails?.Clear();
                 Cylaza.Mediware.CAS.Domain.ReferenceBLL objOPReferenceBLL = new Cylaza.Mediware.CAS.Domain.ReferenceBLL();
                 dbOrderDetails = objOPReferenceBLL.CheckReference(paramData["ptNo"], Date , Date);
                 if (dbOrderDetails != null && dbOrderDetails.Rows.Count > 0)
