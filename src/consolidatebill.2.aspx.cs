@@ -43,7 +43,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                         _round = 100;
                     }
                     decimal _remainder = 0;
-                    _Pay = Math.Ceiling(Convert.ToDouble(_Pay) * 100) / 100 + "";
+                    _Pay = Math.Ceiling(Convert.ToDecimal(Convert.ToDouble(_Pay)) * 100) / 100 + "";
                     _round = _round * Convert.ToDecimal(0.01);
                     if (Convert.ToDouble(_Pay) == 0 || _round == 0)
                     {

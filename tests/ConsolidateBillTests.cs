@@ -135,6 +135,7 @@ public class ConsolidateBillTests
     [InlineData("F", 100, "12.01", "13")]
     [InlineData("B", 100, "12.99", "12")]
     [InlineData("N", 0, "12.5", "13")]
+    [InlineData("N", 100, "2.49", "2")]
     public void GetRound_RoundsByTheHospitalsRoundingType(string type, int round, string payable, string expected)
     {
         Db("UPDATE OPSETTING SET OPC_RNDTYPE = @p1, OPN_ROUND = @p2 WHERE HO_CODE = @p0", Id, type, round);
