@@ -38,17 +38,17 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 {
                     string _type = RoundingDt.Rows[0]["OPC_RNDTYPE"].ToString();
                     decimal _round = Convert.ToDecimal(RoundingDt.Rows[0]["OPN_ROUND"].ToString());
-                    if (Convert.ToDouble(_round) == 0)
+                    if (_round == 0)
                     {
                         _round = 100;
                     }
                     decimal _remainder = 0;
                     _Pay = Math.Ceiling(Convert.ToDecimal(Convert.ToDouble(_Pay)) * 100) / 100 + "";
-                    _round = _round * Convert.ToDecimal(0.01);
+                    _round = _round * 0.01m;
                     if (Convert.ToDouble(_Pay) == 0 || _round == 0)
                     {
                         ClaimList.Add("Round", "Y");
-                        ClaimList.Add("ChPtPay", _Pay + "");
+                        ClaimList.Add("ChPtPay", _Pay);
                         return ClaimList;
                     }
 
@@ -57,25 +57,25 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                     {
                         case "N":
 
-                            if (Convert.ToDecimal(_remainder) < _round / 2)
+                            if (_remainder < _round / 2)
                             {
                                 _Pay = (Convert.ToDouble(_Pay) - Convert.ToDouble(_remainder)) + "";
                             }
                             else
                             {
-                                _Pay = (Convert.ToDouble(_Pay) + Convert.ToDouble((_round - _remainder))) + "";
+                                _Pay = (Convert.ToDouble(_Pay) + Convert.ToDouble(_round - _remainder)) + "";
                             }
                             break;
                         case "F":
 
-                            if (Convert.ToDecimal(_remainder) != 0)
+                            if (_remainder != 0)
                             {
-                                _Pay = (Convert.ToDouble(_Pay) + Convert.ToDouble((_round - _remainder))) + "";
+                                _Pay = (Convert.ToDouble(_Pay) + Convert.ToDouble(_round - _remainder)) + "";
                             }
                             break;
                         case "B":
 
-                            if (Convert.ToDecimal(_remainder) != _round)
+                            if (_remainder != _round)
                             {
                                 _Pay = (Convert.ToDouble(_Pay) - Convert.ToDouble(_remainder)) + "";
                             }
@@ -83,7 +83,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                     }
                 }
                 ClaimList.Add("Round", "Y");
-                ClaimList.Add("ChPtpay", _Pay + "");
+                ClaimList.Add("ChPtpay", _Pay);
             }
             else
             {
@@ -287,10 +287,10 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         {
             Cylaza.Mediware.CAS.Domain.BillingBLL objOPBll = new Cylaza.Mediware.CAS.Domain.BillingBLL();
             string intCount = "";
-            intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].ToString().Replace("'", ""));
+            intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].Replace("'", ""));
             if (Convert.ToDouble(intCount) == 1)
             {
-                intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].ToString().Replace("'", ""), paramData["ptno"]);
+                intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].Replace("'", ""), paramData["ptno"]);
             }
             if (Convert.ToDouble(intCount) == 1)
             {
