@@ -126,7 +126,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 _StrCondition = _StrCondition + " and patprocdreqmst.DO_CODE in (" + _DoCodes + ") and patprocdreqmst.PT_NO='" + _PtNo + "' and  PRD_DATE BETWEEN TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00',  'dd/MM/yyyy hh24:mi:ss')  And TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59',  'dd/MM/yyyy hh24:mi:ss')  "; 
                 _TableType = "OP";
                 dtDetails = BillLL.RetrieveAsDt(_StrCondition, _TableType);
-                if (!object.ReferenceEquals(dtDetails, null))
+                if (dtDetails != null)
                 {
                     if (dtDetails.Rows.Count > 0)
                     {
@@ -160,7 +160,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 dtDetails?.Clear();
                 _StrCondition = " PATDRGREQMST.DO_CODE in (" + _DoCodes + ") and PATDRGREQMST.PT_NO='" + _PtNo + "' and  PATDRGREQMST.DRD_DATE BETWEEN TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00',  'dd/MM/yyyy hh24:mi:ss')  And TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59',  'dd/MM/yyyy hh24:mi:ss')  ";
                 dtDetails = objPharBLL.GetPendingRequest(_StrCondition, _TableType);
-                if (!object.ReferenceEquals(dtDetails, null))
+                if (dtDetails != null)
                 {
                     if (dtDetails.Rows.Count > 0)
                     {
@@ -194,7 +194,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 }
                 dtDetails?.Clear();
                 dtDetails = objOPBLL.GetPendingSurgeryRequestDetails(paramData["ptNo"], _VisitDate, paramData["docode"]);
-                if (!object.ReferenceEquals(dtDetails, null))
+                if (dtDetails != null)
                 {
                     if (dtDetails.Rows.Count > 0)
                     {
@@ -231,7 +231,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 dtDetails?.Clear();
                 Cylaza.Mediware.CAS.Domain.ReferenceBLL objRefBll = new Cylaza.Mediware.CAS.Domain.ReferenceBLL();
                 dtDetails = objRefBll.CheckReference(paramData["ptNo"], _VisitDate, _VisitDate);
-                if (!object.ReferenceEquals(dtDetails, null))
+                if (dtDetails != null)
                 {
                     if (dtDetails.Rows.Count > 0)
                     {
