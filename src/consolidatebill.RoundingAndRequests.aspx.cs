@@ -29,7 +29,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         {
             string _Pay = "0.00";
             Cylaza.Mediware.CAS.Domain.OPBillBLL objOPBll = new Cylaza.Mediware.CAS.Domain.OPBillBLL();
-            System.Data.DataTable RoundingDt = new System.Data.DataTable();
+            System.Data.DataTable RoundingDt;
             if (Convert.ToDouble(paramData["ChPtpay"]) > 0)
             {
                 _Pay = paramData["ChPtpay"];
@@ -286,8 +286,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         try
         {
             Cylaza.Mediware.CAS.Domain.BillingBLL objOPBll = new Cylaza.Mediware.CAS.Domain.BillingBLL();
-            string intCount = "";
-            intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].Replace("'", ""));
+            string intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].Replace("'", ""));
             if (Convert.ToDouble(intCount) == 1)
             {
                 intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].Replace("'", ""), paramData["ptno"]);
@@ -316,9 +315,8 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         Dictionary<string, string> ClaimList = new Dictionary<string, string>();
         try
         {
-            bool _Result;
             Cylaza.Mediware.CAS.Domain.TheaterBLL objTheaterBll = new Cylaza.Mediware.CAS.Domain.TheaterBLL();
-            _Result = objTheaterBll.DeleteSurgeryRequest(paramData["slno"]);
+            bool _Result = objTheaterBll.DeleteSurgeryRequest(paramData["slno"]);
             if (_Result == true)
             {
                 ClaimList.Add("success", "1");
