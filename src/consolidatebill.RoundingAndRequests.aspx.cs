@@ -105,7 +105,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         Dictionary<string, string> dtPanels = new Dictionary<string, string>();
         GenFunction objGen = new GenFunction();
         System.Text.StringBuilder Panel_Result = new System.Text.StringBuilder();
-        Cylaza.Mediware.CAS.Domain.BillingBLL BillLL = new Cylaza.Mediware.CAS.Domain.BillingBLL();
+        Cylaza.Mediware.CAS.Domain.BillingBLL objBillBLL = new Cylaza.Mediware.CAS.Domain.BillingBLL();
         Cylaza.Mediware.CAS.Domain.PharmacyBLL objPharBLL = new Cylaza.Mediware.CAS.Domain.PharmacyBLL();
         string _StrCondition = "";
         string _TableType = "";
@@ -125,7 +125,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
                 string _DoCodes = QuoteCodeList(paramData["docode"]);
                 _StrCondition = _StrCondition + " and patprocdreqmst.DO_CODE in (" + _DoCodes + ") and patprocdreqmst.PT_NO='" + _PtNo + "' and  PRD_DATE BETWEEN TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 00:00:00',  'dd/MM/yyyy hh24:mi:ss')  And TO_DATE ('" + _VisitDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " 23:59:59',  'dd/MM/yyyy hh24:mi:ss')  "; 
                 _TableType = "OP";
-                dtDetails = BillLL.RetrieveAsDt(_StrCondition, _TableType);
+                dtDetails = objBillBLL.RetrieveAsDt(_StrCondition, _TableType);
                 if (dtDetails != null)
                 {
                     if (dtDetails.Rows.Count > 0)
@@ -285,11 +285,11 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
         Dictionary<string, string> ClaimList = new Dictionary<string, string>();
         try
         {
-            Cylaza.Mediware.CAS.Domain.BillingBLL objOPBll = new Cylaza.Mediware.CAS.Domain.BillingBLL();
-            string intCount = objOPBll.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].Replace("'", ""));
+            Cylaza.Mediware.CAS.Domain.BillingBLL objBillBLL = new Cylaza.Mediware.CAS.Domain.BillingBLL();
+            string intCount = objBillBLL.BL_PendRequisitionCancel(paramData["slno"], "", paramData["remarks"].Replace("'", ""));
             if (Convert.ToDouble(intCount) == 1)
             {
-                intCount = objOPBll.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].Replace("'", ""), paramData["ptno"]);
+                intCount = objBillBLL.BL_InsertRemarks(paramData["slno"], paramData["uscode"], paramData["remarks"].Replace("'", ""), paramData["ptno"]);
             }
             if (Convert.ToDouble(intCount) == 1)
             {
