@@ -33,7 +33,7 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
             if (Convert.ToDouble(paramData["ChPtpay"]) > 0)
             {
                 _Pay = paramData["ChPtpay"];
-                RoundingDt = objOPBll.GetOpRoudingDetails(HttpContext.Current.Session["Hocode"].ToString());
+                RoundingDt = objOPBll.GetOpRoundingDetails(HttpContext.Current.Session["Hocode"].ToString());
                 if (RoundingDt.Rows.Count > 0)
                 {
                     string _type = RoundingDt.Rows[0]["OPC_RNDTYPE"].ToString();

@@ -16,7 +16,7 @@ namespace Cylaza.Mediware.CAS.Domain
             return DBHelper.GetTable("SELECT OPC_PHBILLADD, OPC_PHOUTLET, OPC_PHCOUNTER, OPC_MEDCCODE FROM OPSETTING WHERE CN_CODE = @p0", cncode);
         }
 
-        public DataTable GetOpRoudingDetails(string hocode)
+        public DataTable GetOpRoundingDetails(string hocode)
         {
             return DBHelper.GetTable("SELECT OPC_RNDTYPE, OPN_ROUND FROM OPSETTING WHERE HO_CODE = @p0", hocode);
         }
