@@ -360,4 +360,4 @@ public partial class OP_ConsolidateBill : System.Web.UI.Page
             return ClaimList;
         }
     }
-};
+}
